@@ -388,6 +388,15 @@ namespace Priralin
         }
 
         /// <summary>
+        /// The draw call's screen rect; true when it has area.
+        /// </summary>
+        private bool ComputeClippingRect(out Rect clip)
+        {
+            clip = ComputeScreenRect();
+            return clip.width * clip.height > 0f;
+        }
+
+        /// <summary>
         /// The mesh is rebuilt from scratch from the visible drawables below this draw call. Nested
         /// draw calls and hidden branches add nothing, and the flag is cleared once the build is
         /// done.

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the game's screens.
+/// </summary>
+public class Messenger
+{
+}
