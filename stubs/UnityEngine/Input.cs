@@ -19,16 +19,20 @@ namespace UnityEngine
 		public TouchPhase phase;
 	}
 
+	/// <summary>A touch also acts as the left mouse button at the first finger, as the engine does by default.</summary>
 	public static class Input
 	{
-		public static Vector3 mousePosition;
+		internal static Vector3 mouse;
 		internal static bool[] held = new bool[5];
 		internal static bool[] pressed = new bool[5];
 		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static Touch[] touches = new Touch[0];
 
-		public static bool GetMouseButton(int button) { return held[button]; }
-		public static bool GetMouseButtonDown(int button) { return pressed[button]; }
+		static bool touching { get { return touches.Length > 0 && touches[0].phase != TouchPhase.Ended; } }
+
+		public static Vector3 mousePosition { get { return touching ? (Vector3)touches[0].position : mouse; } }
+		public static bool GetMouseButton(int button) { return held[button] || (button == 0 && touching); }
+		public static bool GetMouseButtonDown(int button) { return pressed[button] || (button == 0 && touching && touches[0].phase == TouchPhase.Began); }
 
 		public static float GetAxis(string axisName)
 		{

@@ -43,7 +43,10 @@ namespace UnityEngine
 		public bool castShadows = true;
 		public bool receiveShadows = true;
 
-		/// <summary>The renderer's own copy of its material, made on first read, as the engine hands it out.</summary>
+		/// <summary>
+		/// The renderer's own copy of its material, made on the first read after the material was
+		/// set, as the engine hands it out.
+		/// </summary>
 		public Material material
 		{
 			get
@@ -58,7 +61,7 @@ namespace UnityEngine
 			set
 			{
 				shared = value;
-				instanced = true;
+				instanced = false;
 			}
 		}
 

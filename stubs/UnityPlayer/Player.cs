@@ -35,7 +35,7 @@ namespace UnityPlayer
 			Screen.height = 720;
 			Time.time = 0f;
 			Time.deltaTime = Time.fixedDeltaTime = FRAME;
-			Input.mousePosition = Vector3.zero;
+			Input.mouse = Vector3.zero;
 			Input.touches = new Touch[0];
 			Array.Clear(Input.held, 0, Input.held.Length);
 			Resources.folder = resourcesFolder;
@@ -126,7 +126,7 @@ namespace UnityPlayer
 
 		static void Move(float x, float y)
 		{
-			Input.mousePosition = new Vector3(x, Screen.height - y, 0);
+			Input.mouse = new Vector3(x, Screen.height - y, 0);
 		}
 
 		static void Press(int button, bool down)
