@@ -174,7 +174,7 @@ public class LibraryTests
 	public void ToggleButtonSelectsOneAmongSiblings()
 	{
 		string show = Session.Example().Do("click 60 50", "click 200 50", "show");
-		Assert.Single(System.Text.RegularExpressions.Regex.Matches(show, "label mark"));
+		Assert.Equal(1, Session.Count(show, "label mark"));
 		Assert.Contains("label mark (246, 64, 64, 16) \"selected\"", show);
 		Assert.False(Session.Find<UIControl_ToggleButton>("tog1").selected);
 	}

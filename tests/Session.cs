@@ -34,23 +34,32 @@ public class Session
 		return s;
 	}
 
-	/// <summary>The viewer on a portrait phone screen, once the camera has glided in.</summary>
-	public static Session Viewer()
+	/// <summary>The viewer on a portrait phone screen, by default once the camera has glided in.</summary>
+	public static Session Viewer(string wait = "wait 3")
 	{
 		Session s = new Session("002_part/Resources", "game");
-		s.started = s.Do("screen 720 1280", "wait 3");
+		s.started = s.Do("screen 720 1280", wait);
 		return s;
 	}
 
 	public string Do(params string[] lines)
+	{
+		return Printed(() =>
+		{
+			foreach (string l in lines)
+				player.Command(l);
+		});
+	}
+
+	/// <summary>What a runs prints; it must throw nothing.</summary>
+	public static string Printed(Action a)
 	{
 		TextWriter old = Console.Out;
 		StringWriter w = new StringWriter();
 		Console.SetOut(w);
 		try
 		{
-			foreach (string l in lines)
-				player.Command(l);
+			a();
 		}
 		finally
 		{
@@ -58,6 +67,12 @@ public class Session
 		}
 		Assert.DoesNotContain("exception:", w.ToString());
 		return w.ToString();
+	}
+
+	/// <summary>How many times the pattern occurs in text.</summary>
+	public static int Count(string text, string pattern)
+	{
+		return System.Text.RegularExpressions.Regex.Matches(text, pattern).Count;
 	}
 
 	public static T Find<T>(string id) where T : UIControl
