@@ -31,6 +31,11 @@ public class ViewerTests
 		return Camera.main.transform.position;
 	}
 
+	static Vector3 CameraForward()
+	{
+		return Camera.main.transform.rotation * new Vector3(0, 0, 1);
+	}
+
 	static void Near(Vector3 expected, Vector3 actual)
 	{
 		Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", got " + actual);
@@ -54,7 +59,7 @@ public class ViewerTests
 		Session s = Session.Viewer();
 		GameCamera cam = GameCamera.The();
 		s.Do("drag 360 640 460 640", "wait 1");
-		Assert.True(Camera.main.transform.forward.z < -0.5f);
+		Assert.True(CameraForward().z < -0.5f);
 		s.Do("wheel 5", "wait 1");
 		Assert.Equal(GameCamera.MAX_CAMERA_ZOOM, cam.cameraZoom);
 		s.Do("wheel -50", "wait 1");
@@ -75,7 +80,7 @@ public class ViewerTests
 		Session s = Session.Viewer();
 		s.Do(MAP, "wait 2", "wheel 5", "drag 700 200 700 400", "wait 1");
 		Assert.Equal(6f, GameCamera.The().cameraZoom);
-		Near(new Vector3(0, -1, 0), Camera.main.transform.forward);
+		Near(new Vector3(0, -1, 0), CameraForward());
 	}
 
 	[Fact]
@@ -99,10 +104,10 @@ public class ViewerTests
 		Session s = Session.Viewer();
 		string show = s.Do(TAB, "wait 1", "click 72 1121", "wait 2", "show");
 		Assert.Contains("\"LOWER\"", show);
-		Near(new Vector3(1, 0, 0), Camera.main.transform.forward);
+		Near(new Vector3(1, 0, 0), CameraForward());
 		Assert.True(CameraPosition().x < -100f);
 		show = s.Do("click 648 1121", "wait 2", "show");
-		Near(new Vector3(0, -1, 0), Camera.main.transform.forward);
+		Near(new Vector3(0, -1, 0), CameraForward());
 		s.Do(MAP, "wait 1", "click 91 476", "wait 1");
 		show = s.Do("show");
 		foreach (string label in new string[] { "PALATAL", "BUCCAL", "MESIAL", "DISTAL", "OCCLUSAL" })
@@ -278,7 +283,7 @@ public class ViewerTests
 		string show = s.Do(Row(2), "wait 1", Row(0), "wait 2", "show");
 		Assert.Contains("label dettext_1 (21.6, 1121.6, 450, 18) \"Raised points on the chewing surface of the crown.\"", show);
 		Assert.Equal(2, Session.Count(s.Do("scene"), "object Models/Arrow "));
-		Near(new Vector3(0, -1, 0), Camera.main.transform.forward);
+		Near(new Vector3(0, -1, 0), CameraForward());
 		Assert.Equal(0f, game.explodeLevel);
 
 		string scene = s.Do(DETAIL, "wait 1", Row(1), "wait 2", "scene");

@@ -55,6 +55,6 @@ namespace UnityEngine
 		public static float deltaTime = 1f / 60f;
 		public static float fixedDeltaTime = 1f / 60f;
 		/// <summary>Seconds since the player started.</summary>
-		public static float time;
+		internal static float time;
 	}
 }

@@ -137,7 +137,6 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		public AnimationClip clip;
 		public int layer;
 	}
 
@@ -147,7 +146,7 @@ namespace UnityEngine
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
-			states[newName] = new AnimationState { clip = clip };
+			states[newName] = new AnimationState();
 		}
 
 		public AnimationState this[string name]

@@ -194,7 +194,7 @@ namespace UnityEngine
 			set { localRotation = Quaternion.Euler(value.x, value.y, value.z); }
 		}
 
-		public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
+		internal Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
