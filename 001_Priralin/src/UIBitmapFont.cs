@@ -144,7 +144,8 @@ namespace Priralin
 
 		/// <summary>
 		/// Adds a quad for each glyph of text, line by line, placed in rect by align: none puts the
-		/// text at the top-left. Spaces and characters outside the font take room but no quad.
+		/// text at the top-left. Spaces and characters outside the font take room but no quad. The quads
+		/// go through UIControl_Sprite.Draw, so they land on whole pixels as the sprites do.
 		/// </summary>
 		public void Print(Rect rect, string text, List<Vector3> vertices, List<Vector2> uvs, List<Color> colors, List<int> indices, Color color, float size, float z, UIAlignment align)
 		{
@@ -169,21 +170,9 @@ namespace Priralin
 					int g = c - info.firstChar;
 					if (c != ' ' && g >= 0 && info.columns > 0)
 					{
-						float u = glyphUVs.x + (g % info.columns) * info.cellWidth * uPerPixel;
-						float v = glyphUVs.yMax - (g / info.columns) * info.cellHeight * vPerPixel;
-						float u2 = u + info.cellWidth * uPerPixel, v2 = v - info.cellHeight * vPerPixel;
-						int index = vertices.Count;
-						vertices.Add(new Vector3(x, y, z));
-						vertices.Add(new Vector3(x + adv, y, z));
-						vertices.Add(new Vector3(x, y + lh, z));
-						vertices.Add(new Vector3(x + adv, y + lh, z));
-						uvs.Add(new Vector2(u, v));
-						uvs.Add(new Vector2(u2, v));
-						uvs.Add(new Vector2(u, v2));
-						uvs.Add(new Vector2(u2, v2));
-						for (int k = 0; k < 4; ++k)
-							colors.Add(color);
-						indices.AddRange(new int[] { index, index + 2, index + 1, index + 1, index + 2, index + 3 });
+						float w = info.cellWidth * uPerPixel, h = info.cellHeight * vPerPixel;
+						Rect cell = new Rect(glyphUVs.x + (g % info.columns) * w, glyphUVs.yMax - (g / info.columns + 1) * h, w, h);
+						UIControl_Sprite.Draw(new Rect(x, y, adv, lh), z, color, vertices, uvs, indices, colors, cell, false, false);
 					}
 					x += adv;
 				}

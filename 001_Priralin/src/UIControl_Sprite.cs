@@ -35,7 +35,7 @@ namespace Priralin {
 		/// Adds one quad as four vertices and two triangles that index from the current vertex
 		/// count, so any number of quads can share the same lists.
 		/// </summary>
-		protected static void Draw (Rect dimensions, 
+		protected internal static void Draw (Rect dimensions, 
 				float zOffset, 
 				Color color, 
 				System.Collections.Generic.List<Vector3> vertices, 
