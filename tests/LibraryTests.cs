@@ -145,6 +145,13 @@ public class LibraryTests
 		Material mat = dc.material;
 		Assert.Equal(2f * 20 / 1280 - 1, mat.mainTextureScale.x, 4);
 		Assert.Equal(2f * 220 / 720 - 1, mat.mainTextureOffset.y, 4);
+		// A clip rect with no area clips all the draw call holds.
+		dc.MakeInfoUnique();
+		dc.info.height = "0";
+		UISpriteHelper.uiRoot.Realign();
+		s.Do("wait 0.1");
+		Assert.Equal(Vector2.zero, mat.mainTextureScale);
+		Assert.Equal(new Vector2(1.7014117e+38f, 1.7014117e+38f), mat.mainTextureOffset);
 	}
 
 	[Fact]

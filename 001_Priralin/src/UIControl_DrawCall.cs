@@ -388,12 +388,12 @@ namespace Priralin
         }
 
         /// <summary>
-        /// The draw call's screen rect; true when it has area.
+        /// The draw call's screen rect; always true, so a rect with no area clips all it draws.
         /// </summary>
         private bool ComputeClippingRect(out Rect clip)
         {
             clip = ComputeScreenRect();
-            return clip.width * clip.height > 0f;
+            return true;
         }
 
         /// <summary>
