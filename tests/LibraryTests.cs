@@ -150,8 +150,8 @@ public class LibraryTests
 		dc.info.height = "0";
 		UISpriteHelper.uiRoot.Realign();
 		s.Do("wait 0.1");
-		Assert.Equal(Vector2.zero, mat.mainTextureScale);
-		Assert.Equal(new Vector2(1.7014117e+38f, 1.7014117e+38f), mat.mainTextureOffset);
+		Assert.Equal(new Vector2(1.7014117e+38f, 1.7014117e+38f), mat.mainTextureScale);
+		Assert.Equal(Vector2.zero, mat.mainTextureOffset);
 	}
 
 	[Fact]
@@ -170,6 +170,8 @@ public class LibraryTests
 			info.children.Add(new UIControlInfo { id = look });
 		UIControl_Button b = UISpriteHelper.uiRoot.Add(UISystem.CreateControl<UIControl_Button>(info));
 		Assert.DoesNotContain("clicked", s.Do("drag 710 310 890 490"));
+		Assert.True(b.FindControl<UIControl>("normal").visible);
+		Assert.False(b.FindControl<UIControl>("down").visible);
 		Assert.Contains("clicked b 1", s.Do("click 710 310"));
 		b.enabled = false;
 		Assert.DoesNotContain("clicked", s.Do("click 710 310"));
@@ -221,12 +223,23 @@ public class LibraryTests
 		info.columns = 2;
 		g = (UIControl_Grid)Child(info);
 		Assert.Equal(new Vector2(0, 90), g.FindControls<UIControl>()[4].position);
+		// Fixed rows too few for the children grow as if unset.
+		info.rows = 1;
+		g = (UIControl_Grid)Child(info);
+		Assert.Equal(new Vector2(0, 90), g.FindControls<UIControl>()[4].position);
 	}
 
 	[Fact]
 	public void LabelsWrapMeasureAndTakeTheirContainersText()
 	{
-		Assert.Contains("\"Nine-slice panels stretch their\\nmiddle and keep their corners, so\\n", Session.Example().Do("show"));
+		// Four lines high; the label keeps its text as set and wraps it afresh at a new width.
+		Session s = Session.Example();
+		Assert.Contains("label text (350, 30, 280, 64) \"Nine-slice panels stretch their middle", s.Do("show"));
+		UIControl panel = Session.Find<UIControl>("textDraw");
+		panel.MakeInfoUnique();
+		panel.info.width = "600";
+		UISpriteHelper.uiRoot.Realign();
+		Assert.Contains("label text (350, 30, 580, 32)", s.Do("wait 0.1", "show"));
 		UIBitmapFont f = Font();
 		Assert.Equal("one two\nthree\nextraordinarily\nfour", f.WordWrapText("one two three extraordinarily\nfour", 16, 60));
 		Assert.Equal(new Vector2(64, 128), f.CalcTextSize("ab\nabcd\n\nx", 32));

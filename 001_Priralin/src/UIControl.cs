@@ -664,6 +664,7 @@ namespace Priralin
 		public virtual void Init(UIControlInfo info)
 		{
 			this.info = info;
+			this.infoUnique = false;
 			this.id = info.id;
 			// Re-initialising replaces every handler with those listed in info, given as
 			// comma-separated type names.

@@ -175,10 +175,11 @@ namespace Priralin
 							if(info != null && info.scrollSensitive == true)
 							{
 								// With scrollSensitive, dragging more than 50 pixels from the
-								// press point cancels the click. The squared distance is compared
-								// to 2500 to avoid a square root.
+								// press point cancels the click and shows the normal look again. The
+								// squared distance is compared to 2500 to avoid a square root.
 								if((pressPosition - GetMouseOrTouchPosition()).sqrMagnitude > (50 * 50))
 								{
+									SetActiveControl(controlNormal);
 									shouldCancelClick = true;
 									isPressed = false;
 								}

@@ -379,9 +379,10 @@ namespace Priralin
                     }
                     else
                     {
-                        // A zero-area clip rect sends a very large offset and a zero scale.
-                        m.mainTextureOffset = new Vector2(1.7014117e+38f, 1.7014117e+38f);
-                        m.mainTextureScale = new Vector2(0f, 0f);
+                        // A zero-area clip rect sends a very large min corner (scale) and a zero
+                        // max corner (offset), so no point lies inside it.
+                        m.mainTextureOffset = new Vector2(0f, 0f);
+                        m.mainTextureScale = new Vector2(1.7014117e+38f, 1.7014117e+38f);
                     }
                 }
             }

@@ -65,7 +65,8 @@ namespace Priralin
             int numChildren = children.Count;
 
             // Negative counts act as 0, which means "derive". 0 and 0 gives a square grid: 5
-            // children give ceil(sqrt 5) = 3 by 3. A fixed 2 columns with 5 children gives 3 rows.
+            // children give ceil(sqrt 5) = 3 by 3. A fixed 2 columns with 5 children gives 3 rows,
+            // as do fixed rows too few for the children.
             int rows = Mathf.Max(info.rows, 0);
             int columns = Mathf.Max(info.columns, 0);
 
@@ -76,7 +77,7 @@ namespace Priralin
                 rows = Mathf.CeilToInt(Mathf.Sqrt(numChildren));
                 columns = rows;
             }
-            else if(rows == 0)
+            else if(rows == 0 || (columns > 0 && rows * columns < numChildren))
             {
                 rows = Mathf.CeilToInt((float)numChildren / columns);
             }

@@ -66,16 +66,17 @@ namespace Priralin
                 Color tc = info.GetColor(Color.white);
 
                 UIAlignment align = UIAlignment.none;
+                string printed = text;
                 if (info.fitToParentWidth)
                 {
-                    // Wrap the text, it's already been formatted with layout so there's no need for "precise" wordwrap
-                    text = bm.WordWrapText(text, fontSize, dimensions.width);
+                    // Wrap the text for printing only, it's already been formatted with layout so there's no need for "precise" wordwrap
+                    printed = bm.WordWrapText(text, fontSize, dimensions.width);
                     align = UIAlignment.FromString(info.textAlign);
                 }
                 
 
                 // Render the text
-                bm.Print(rect, text, vertices, uvs, colors, indices, tc, fontSize, CalcZOffset(), align);
+                bm.Print(rect, printed, vertices, uvs, colors, indices, tc, fontSize, CalcZOffset(), align);
             }
         }
 
