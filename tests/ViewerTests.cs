@@ -363,6 +363,13 @@ public class ViewerTests
 		Assert.Equal(0.4f, sm.PlayingBackground.volume, 1);
 		s.Do("wait 0.5");
 		Assert.Equal(0.2f, sm.PlayingBackground.volume);
+		// Asking for the playing track again before a switch's fade-out ends cancels the switch.
+		sm.PlayBackground(0, 0.5f, 0.2f, true);
+		s.Do("wait 0.25");
+		sm.PlayBackground(1, 0.5f, 0.2f, true);
+		Assert.DoesNotContain("audio: play", s.Do("wait 1"));
+		Assert.Equal(1, sm.playingBackIdx);
+		Assert.True(sm.PlayingBackground.volume > 0f);
 	}
 
 	[Fact]

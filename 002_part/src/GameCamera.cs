@@ -389,7 +389,7 @@ public class GameCamera
 			Vector2 thisDelta = touchPosition-previousTouchRot;
 			// A delta that shrinks is smoothed 70/30 against the last delta to avoid jitter, while
 			// a growing one is taken at once.
-			if(thisDelta.sqrMagnitude < delta.sqrMagnitude)
+			if(thisDelta.sqrMagnitude < deltaRot.sqrMagnitude)
 				deltaRot = deltaRot *0.7f +thisDelta *0.3f;
 			else
 				deltaRot =  thisDelta;

@@ -303,7 +303,7 @@ public class HUD
                 arrows[i].StartRendering();
 
                 //finally restore position and rotation
-                if(arrows[i] != null) {
+                if(arrows[i].gameObject != null) {
                     arrows[i].gameObject.transform.localPosition = pos;
                     arrows[i].gameObject.transform.localRotation = rot;
                 }

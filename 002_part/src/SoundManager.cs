@@ -127,14 +127,16 @@ public class SoundManager : MonoBehaviour {
 		float devScale = 1f;//only needed if we need to fade out
 		vol *= devScale;
 		if (game.SOUND_OFF || game.MUSIC_OFF) return;
-		// Same track playing means only its volume changes, and any pending fade is cancelled. A
-		// different track arms a fade-out, and CheckBackgroundFade swaps tracks when it ends.
+		// Same track playing means only its volume changes, and any pending fade or switch is
+		// cancelled. A different track arms a fade-out, and CheckBackgroundFade swaps tracks when
+		// it ends.
 		if (playingBackground.isPlaying) {
 			if (idx == playingBackIdx) {
 				if (playingVolume != vol) {
 					changeVolume = vol;
 				}
 				totalFadeTime = -1f;
+				requestedBackIdx = idx;
 			}else{
 				totalFadeTime = fadetime;
 				currFadetime = fadetime;
