@@ -21,7 +21,7 @@ public class Session
 	Session(string resources, string start)
 	{
 		string root = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(root, "002_part")))
+		while (!Directory.Exists(Path.Combine(root, "Viewer")))
 			root = Path.GetDirectoryName(root);
 		player = new Player(Path.Combine(root, resources), start);
 	}
@@ -29,7 +29,7 @@ public class Session
 	/// <summary>The library's example, after its first frames.</summary>
 	public static Session Example()
 	{
-		Session s = new Session("001_Priralin/example/Resources", "ExampleStart");
+		Session s = new Session("Priralin/example/Resources", "ExampleStart");
 		s.started = s.Do("wait 0.1");
 		return s;
 	}
@@ -37,7 +37,7 @@ public class Session
 	/// <summary>The viewer on a portrait phone screen, by default once the camera has glided in.</summary>
 	public static Session Viewer(string wait = "wait 3")
 	{
-		Session s = new Session("002_part/Resources", "game");
+		Session s = new Session("Viewer/Resources", "game");
 		s.started = s.Do("screen 720 1280", wait);
 		return s;
 	}
