@@ -325,14 +325,14 @@ namespace Priralin
 					// the "w" and "h" checks.
 					if(encodedDimension.Contains("l"))
 					{
-						int M = (Screen.width > Screen.height)?(Screen.width):(Screen.height);
-						outSize = outSize * (M / 100.0f);
+						int largerSide = (Screen.width > Screen.height)?(Screen.width):(Screen.height);
+						outSize = outSize * (largerSide / 100.0f);
 						return true;
 					}
 					else if(encodedDimension.Contains("%ss"))
 					{
-						int m = (Screen.width < Screen.height)?(Screen.width):(Screen.height);
-						outSize = outSize * (m / 100.0f);
+						int smallerSide = (Screen.width < Screen.height)?(Screen.width):(Screen.height);
+						outSize = outSize * (smallerSide / 100.0f);
 						return true;
 					}
 					else if((encodedDimension.Contains("w") || defaultsToWidth) && !encodedDimension.Contains("h"))
@@ -673,9 +673,9 @@ namespace Priralin
 			if(s != null && s.Length > 0)
 			{
 				string[] handlerTypeNames = s.Split(new char[]{','});
-				foreach(string sphandlerTypeName in handlerTypeNames)
+				foreach(string splitTypeName in handlerTypeNames)
 				{
-					string handlerTypeName = sphandlerTypeName.Trim();
+					string handlerTypeName = splitTypeName.Trim();
 					UIControlHandler handler = CreateHandler(handlerTypeName);
 					if(handler != null)
 					{
@@ -694,10 +694,10 @@ namespace Priralin
 			System.Type handlerType = System.Type.GetType(typeName);
 			if(handlerType == null)
 			{
-				System.Reflection.Assembly[] assys = System.AppDomain.CurrentDomain.GetAssemblies();
-				for(int t = 0; assys != null && t < assys.Length; ++t)
+				System.Reflection.Assembly[] assemblies = System.AppDomain.CurrentDomain.GetAssemblies();
+				for(int t = 0; assemblies != null && t < assemblies.Length; ++t)
 				{
-					string s = (typeName + "," + assys[t].GetName());
+					string s = (typeName + "," + assemblies[t].GetName());
 					handlerType = System.Type.GetType(s);
 					if(handlerType != null)
 						break;
@@ -750,9 +750,9 @@ namespace Priralin
 			string typeName = this.GetType().ToString();
 			// Strips the namespace and class prefix. For example, "Priralin.UIControl_Button"
 			// prints as "Button".
-			string og = "Priralin.UIControl_";
-			if(typeName.Contains(og))
-				typeName = typeName.Substring(og.Length);
+			string prefix = "Priralin.UIControl_";
+			if(typeName.Contains(prefix))
+				typeName = typeName.Substring(prefix.Length);
             string s = null;
             if(this.id != null)
                 s = string.Format("{0} ({1})\n", (this.id != null)?(this.id):("none"), typeName);
@@ -823,9 +823,7 @@ namespace Priralin
 		{
 			if(parent != null && info.inheritZOffset)
 			{
-				float My = info.zOffset;
-				float Mz = parent.CalcZOffset();
-				return My + Mz;
+				return info.zOffset + parent.CalcZOffset();
 			}
 			return info.zOffset;
 		}

@@ -331,7 +331,7 @@ namespace Priralin
 
                 if(recursive && (c as UIControl_Container) != null)
                 {
-                    UIControl i = (UIControl)(c as UIControl_Container).FindControl<T>(id, true);
+                    UIControl i = (c as UIControl_Container).FindControl<T>(id, true);
                     if (i != null)
                         return i as T;
                 }
@@ -353,7 +353,7 @@ namespace Priralin
 
                 if (recursive && (c as UIControl_Container) != null)
                 {
-                    UIControl i = (UIControl)(c as UIControl_Container).FindControl<T>(true);
+                    UIControl i = (c as UIControl_Container).FindControl<T>(true);
                     if (i != null)
                         return i as T;
                 }

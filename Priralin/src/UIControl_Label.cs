@@ -28,11 +28,11 @@ namespace Priralin
                 if (_text == value)
                     return;
 
-                string ns = value;
-                if (ns == null)
-                    ns = string.Empty;
+                string newText = value;
+                if (newText == null)
+                    newText = string.Empty;
 
-                this._text = ns;
+                this._text = newText;
 
                 // Need to recalculate the size of the text if it's gotten bigger
                 if(parent != null)

@@ -65,10 +65,10 @@ namespace Priralin {
 			}
 			// convert border sizes to UV space
 			UISprite.UITextureBorders borderUVs = new UISprite.UITextureBorders 
-				(borders.left / (float)texture.width, 
-				borders.right / (float)texture.width, 
-				borders.top / (float)texture.height, 
-				borders.bottom / (float)texture.height);
+				(borders.left / texture.width, 
+				borders.right / texture.width, 
+				borders.top / texture.height, 
+				borders.bottom / texture.height);
 				
 			// UV borders are taken before this scaling, so texture coordinates always use the
 			// unscaled atlas pixels.

@@ -68,16 +68,16 @@ public class UISpriteHelper  {
 		theSprite = spriteDraw.FindControl<UIControl_Sprite> ("sprite");
 		// Wraps the shared info in a new one with it as baseInfo, so changes here affect only this
 		// sprite.
-		var nsinfo = new UIControlInfo();
-		nsinfo.baseInfo = theSprite.info;
-		theSprite.info = nsinfo;
+		var spriteInfo = new UIControlInfo();
+		spriteInfo.baseInfo = theSprite.info;
+		theSprite.info = spriteInfo;
 
 		theSprite.info.spriteId = name;
 		theSprite.info.color = color;
 
-		var dinfo = new UIControlInfo();
-		dinfo.baseInfo = spriteDraw.info;
-		spriteDraw.info=dinfo;
+		var drawCallInfo = new UIControlInfo();
+		drawCallInfo.baseInfo = spriteDraw.info;
+		spriteDraw.info=drawCallInfo;
 		spriteDraw.info.zOffset=z;
 		zOffset=z;
 		lastZ=z;
