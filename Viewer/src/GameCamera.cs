@@ -75,14 +75,14 @@ public class GameCamera
 	
 	private void UpdateZoom()
 	{
-		// Despite the name, true means the slider was not hit, so camera input is allowed.
-		bool sliderHit = !Slider.sliderHit;
+		// True while the slider is not hit, so camera input is allowed.
+		bool inputAllowed = !Slider.sliderHit;
 		
 		// While a map root exists, all camera input is ignored.
 		if( game.mainScreen.theMap.mapRoot != null )
-			sliderHit = false;
+			inputAllowed = false;
 		
-		if(sliderHit)
+		if(inputAllowed)
 		{
       cameraZoomVelocity -= Input.GetAxis("Mouse ScrollWheel") * MOUSE_CAMERA_ACCEL;
       if( Input.touchCount == 2 )
@@ -338,7 +338,6 @@ public class GameCamera
 	public void UpdateProjection()
 	{
     float zx = cameraZoom * (1.0f + zoomInModifier);
-    float zy = zx;
 		// Conjugate, which is the inverse for a unit quaternion, so the world is placed around the
 		// camera's orbit.
 		Quaternion rotationUnits = new Quaternion(-cameraRotation.x, -cameraRotation.y, -cameraRotation.z, cameraRotation.w);
@@ -369,14 +368,14 @@ public class GameCamera
   {
     Vector2 touchPosition = Input.mousePosition;
     
-    bool sliderHit = !Slider.sliderHit;
+    bool inputAllowed = !Slider.sliderHit;
     
     if( game.mainScreen.theMap.mapRoot != null )
-      sliderHit = false;
+      inputAllowed = false;
     
     // Rotation uses the left button alone or one touch. Left plus right, or two touches, pans
     // instead in UpdateDrag.
-    bool rotateCamera = sliderHit && Input.touchCount < 2 && Input.GetMouseButton(0) && Input.GetMouseButton(1) == false;
+    bool rotateCamera = inputAllowed && Input.touchCount < 2 && Input.GetMouseButton(0) && Input.GetMouseButton(1) == false;
     
     if( rotateCamera ) 
       draggingBeganRot = true;
@@ -410,12 +409,12 @@ public class GameCamera
 	{
     Vector2 touchPosition = Input.mousePosition;
 		
-    bool sliderHit = !Slider.sliderHit;
+    bool inputAllowed = !Slider.sliderHit;
     
     if( game.mainScreen.theMap.mapRoot != null )
-      sliderHit = false;
+      inputAllowed = false;
 
-    bool dragCamera = sliderHit && (Input.touchCount > 1 || Input.GetMouseButton(1)) && Input.GetMouseButton(0);
+    bool dragCamera = inputAllowed && (Input.touchCount > 1 || Input.GetMouseButton(1)) && Input.GetMouseButton(0);
     
     if( Input.touchCount > 1 )
     {

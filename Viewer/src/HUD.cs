@@ -60,7 +60,7 @@ public class HUD
     public bool  navOff                 = true;
     public bool  detOff                 = true;
     public bool  slideAwayNav           = false;
-    public bool  slideAwaydDet          = false;
+    public bool  slideAwayDet           = false;
 
     public int bottomHudType            = BOTTOM_HUD_NAV;
     public int requestBottomHud         = BOTTOM_HUD_NAV;
@@ -166,8 +166,8 @@ public class HUD
             int toothIdx = game.selectedTooth;
             // Tooth sheets are shared between the two arches: indices 16 to 31 map onto 0 to 15,
             // for example tooth 20 reads Tooth_4.
-            if(toothIdx >= 16) {
-                toothIdx -= 16;
+            if(toothIdx >= ToothData.NUM_SHEET_TEETH) {
+                toothIdx -= ToothData.NUM_SHEET_TEETH;
             }
             string toothPage = "Tooth_" + toothIdx;
 
@@ -190,15 +190,15 @@ public class HUD
             //Init dental terms sheet
             Priralin.Spreadsheet dentalTerms = ToothData.The().dentalTermsSheet;
 
-            string infomatie = "Info_" + detailView;
-            string title  = dentalTerms.GetString(infomatie, "Title", string.Empty);
+            string infoSheet = "Info_" + detailView;
+            string title  = dentalTerms.GetString(infoSheet, "Title", string.Empty);
             navButton.SetTextInChildLabels(title);
 
             for(int i = 0 ; i < 4; i++) {
                 string labelName = "dettext_" + (i+1);
                 labels[i] = game.The.ui.FindControl<Priralin.UIControl_Label>(labelName, true); 
                 string lineName  = "Line_" + (i+1);
-                string labelTxt = dentalTerms.GetString(infomatie, lineName, string.Empty);
+                string labelTxt = dentalTerms.GetString(infoSheet, lineName, string.Empty);
                 labels[i].text = labelTxt;
             }
         }
@@ -249,10 +249,10 @@ public class HUD
         UpdateDirectionLabels();
     }
 
-    public void SetTitle(string tit)
+    public void SetTitle(string title)
     {
         if(mainTitle != null) {
-            mainTitle.text = tit;
+            mainTitle.text = title;
         }
     }
 
@@ -373,10 +373,10 @@ public class HUD
         else {
             //spreadsheet details
             Priralin.Spreadsheet dentalTerms = ToothData.The().dentalTermsSheet;            
-            string infomatie = "Info_" + idx;
+            string infoSheet = "Info_" + idx;
 
             //goto through its subsheets
-            int parent = dentalTerms.GetInt(infomatie, "Parent", -2);
+            int parent = dentalTerms.GetInt(infoSheet, "Parent", -2);
             // Entries with no Parent value (-2 by default) or a negative Parent are headings: open
             // their children in the list instead of showing text.
             if(parent < 0) {
@@ -387,7 +387,7 @@ public class HUD
             }
             else {
                 //display this detail
-                string viewStr = dentalTerms.GetString(infomatie, "View", string.Empty);
+                string viewStr = dentalTerms.GetString(infoSheet, "View", string.Empty);
 
                 //set detail and the go straight 
                 SlideOffDet();
@@ -402,7 +402,7 @@ public class HUD
                 float fieldOfView = 1.0f;
                 float arrowLength = 1.0f;
 
-                int force = dentalTerms.GetInt(infomatie, "Force", 0);
+                int force = dentalTerms.GetInt(infoSheet, "Force", 0);
                 // Force 0 shows the model solid and collapsed, 1 shows it solid and fully exploded
                 // with a wider view and longer arrows, and 2 makes it see-through; other values
                 // leave both unchanged.
@@ -432,10 +432,10 @@ public class HUD
                     break;
                 }
 
-                int rndr  = dentalTerms.GetInt(infomatie, "Arrow", 0);
+                int arrowType = dentalTerms.GetInt(infoSheet, "Arrow", 0);
                 int toothIdx = game.selectedTooth;
-                if(toothIdx >= 16) {
-                    toothIdx -= 16;
+                if(toothIdx >= ToothData.NUM_SHEET_TEETH) {
+                    toothIdx -= ToothData.NUM_SHEET_TEETH;
                 }
 
                 //Look through the all arrows for the tooth and find the ones 
@@ -455,8 +455,8 @@ public class HUD
 
                 //first count how many details in 
                 for(int i = 0; i < numAll; i++) {
-                    string sortaName = ToothData.The().arrowInf[toothIdx].arrows[i].name;
-                    if(needToFind == sortaName) {
+                    string arrowName = ToothData.The().arrowInf[toothIdx].arrows[i].name;
+                    if(needToFind == arrowName) {
                         numToRender++;
                     }
                 }
@@ -497,13 +497,13 @@ public class HUD
 
                 // The arrows array stays null unless the sheet asks for arrows and the tooth has
                 // at least one matching arrow; later null checks depend on this.
-                if(rndr > 0 && numToRender > 0) {                    
+                if(arrowType > 0 && numToRender > 0) {                    
                     arrows = new RenderObject_Arrow[numToRender];
                     int curToRender = 0;
                     for(int i = 0; i < numAll; i++) {
-                        string sortaName = ToothData.The().arrowInf[toothIdx].arrows[i].name;
-                        if(needToFind == sortaName) {
-                            arrows[curToRender] = new RenderObject_Arrow(game.The.teeth[game.selectedTooth], rndr, arrowLength);                                                                              
+                        string arrowName = ToothData.The().arrowInf[toothIdx].arrows[i].name;
+                        if(needToFind == arrowName) {
+                            arrows[curToRender] = new RenderObject_Arrow(game.The.teeth[game.selectedTooth], arrowType, arrowLength);                                                                              
                             arrows[curToRender].StartRendering();       
 
                             // Setup is skipped when no game object was created, but curToRender
@@ -756,8 +756,8 @@ public class HUD
                 game.mainScreen.OpenMap();
             }
             if(solidButton != null && solidButton.IsPressedOnce()) {
-                bool yep = game.The.SwitchSolid();
-                if(yep) {
+                bool solid = game.The.SwitchSolid();
+                if(solid) {
                     solidButton.SetTextInChildLabels("CLEAR");
                 }
                 else {
@@ -870,7 +870,7 @@ public class HUD
             int numFilled = 0;
             // Walks all 32 teeth in index order and keeps the first ten in the group, since only
             // MAX_DETAILS rows exist.
-            for(int i = 0; i < 32; i++) {
+            for(int i = 0; i < game.NUM_TEETH; i++) {
                 if(game.The.ToothInGroup(i, grpSelected)) {
                     string name = game.The.GetTitleForTooth(i);
                     listButtons[numFilled].SetTextInChildLabels(name);
@@ -888,8 +888,8 @@ public class HUD
         else{            
             //user guide dependent on tooth/group
             int idx = game.selectedTooth;
-            if(idx >= 16) {
-                idx -= 16;
+            if(idx >= ToothData.NUM_SHEET_TEETH) {
+                idx -= ToothData.NUM_SHEET_TEETH;
             }
 
             // Teeth outside the trial get only the upgrade rows; row 2 is left blank as a spacer.
@@ -953,23 +953,23 @@ public class HUD
                         }
 
                         //parent
-                        string infomatie = "Info_" + i;
-                        int parent       = dentalTerms.GetInt(infomatie, "Parent", -2);
+                        string infoSheet = "Info_" + i;
+                        int parent       = dentalTerms.GetInt(infoSheet, "Parent", -2);
                         if(parent != inParent) {
                             continue;
                         }
 
-                        string title  = dentalTerms.GetString(infomatie, "Title", string.Empty);
+                        string title  = dentalTerms.GetString(infoSheet, "Title", string.Empty);
                         // A missing button skips the entry without taking its row slot.
                         if(listButtons[numFilled] == null) {
                             continue;
                         }
 
                         //arrows are added into the string sheet
-                        int rndr         = dentalTerms.GetInt(infomatie, "Arrow", 0);
+                        int arrowType    = dentalTerms.GetInt(infoSheet, "Arrow", 0);
                         int toothIdx     = game.selectedTooth;
-                        if(toothIdx >= 16) {
-                            toothIdx -= 16;
+                        if(toothIdx >= ToothData.NUM_SHEET_TEETH) {
+                            toothIdx -= ToothData.NUM_SHEET_TEETH;
                         }
 
                         //Look through the all arrows for the tooth and find the ones 
@@ -986,14 +986,14 @@ public class HUD
                         }
 
                         for(int j = 0; j < numAll; j++) {
-                            string sortaName = ToothData.The().arrowInf[toothIdx].arrows[j].name;
-                            if(needToFind == sortaName) {
+                            string arrowName = ToothData.The().arrowInf[toothIdx].arrows[j].name;
+                            if(needToFind == arrowName) {
                                 numThisInfo++;
                             }
                         }
                         // Topics that need arrows are hidden when this tooth has none matching
                         // them.
-                        if(rndr > 0 && numThisInfo == 0) {
+                        if(arrowType > 0 && numThisInfo == 0) {
                             continue;
                         }
                         //The render arg also checks to make sure that there are existing arrows for the displaying.
@@ -1373,12 +1373,12 @@ public class HUD
         }
        
         // After the map closes, reverse the map-away slide by starting a detOff slide;
-        // slideAwaydDet stays true until that slide ends.
-        if(game.mainScreen.theMap.mapRoot == null && slideAwaydDet && !detOff) {
+        // slideAwayDet stays true until that slide ends.
+        if(game.mainScreen.theMap.mapRoot == null && slideAwayDet && !detOff) {
             topSlideTime = TOP_SLIDE_LENGTH;
             topSlideCurrentTime = 0.0f;
             detOff = true;
-            slideAwaydDet = true;
+            slideAwayDet = true;
         }
 
         //move slider back on
@@ -1455,13 +1455,13 @@ public class HUD
         if(topSlideTime > 0.0f) {
             topSlideCurrentTime += elapsed;
             float lastSlideTime = topSlideTime;
-            // When the top panel finishes sliding off, slideAwaydDet is cleared so the next slide
+            // When the top panel finishes sliding off, slideAwayDet is cleared so the next slide
             // uses the normal TOP_SLIDE_DIST range again.
             if(topSlideCurrentTime > topSlideTime) {
                 topSlideCurrentTime = topSlideTime;
                 lastSlideTime = -1.0f;
                 if(detOff) {
-                    slideAwaydDet = false;
+                    slideAwayDet = false;
                 }
             }            
 
@@ -1476,7 +1476,7 @@ public class HUD
 
             // While sliding away for the map, the panel moves by TOP_SLIDE_DIST_OFF, a negative
             // distance, instead of the regular 85 %sw travel.
-            if(slideAwaydDet) {
+            if(slideAwayDet) {
                 percTime *= TOP_SLIDE_DIST_OFF;
             }
             else {
@@ -1489,11 +1489,11 @@ public class HUD
 
             topSlideTime = lastSlideTime;
         }
-        else if(game.mainScreen.theMap.mapRoot != null && !slideAwaydDet) {            
+        else if(game.mainScreen.theMap.mapRoot != null && !slideAwayDet) {            
             topSlideTime = TOP_SLIDE_LENGTH;
             topSlideCurrentTime = 0.0f;
             detOff = false;
-            slideAwaydDet = true;
+            slideAwayDet = true;
         }       
 
         slider.Update(elapsed);

@@ -11,7 +11,7 @@ public class MapOverlay
 	public const float CHECK_RADIUS = 0.1f;
 	public UIControl mapRoot = null;
 	public UIControl_Button allButton = null;
-	public Vector2[] toothMapPositions = new Vector2[32];
+	public Vector2[] toothMapPositions = new Vector2[game.NUM_TEETH];
 	public float pressTimer = -1.0f;
 	
 	public MapOverlay()
@@ -51,7 +51,7 @@ public class MapOverlay
 
         // Shift to a centred origin and divide by 512, e.g. (279, 943) becomes about (0.045,
         // 0.842).
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < game.NUM_TEETH; i++)
         {
             toothMapPositions[i].y -= 512.0f;
             toothMapPositions[i].x -= 256.0f;
@@ -95,7 +95,7 @@ public class MapOverlay
 		// Returns -1 when no point lies within CHECK_RADIUS; otherwise the nearest such tooth.
 		int best = -1;
 		float bestDist = 100000.0f;
-		for(int i=0; i<32; i++)
+		for(int i=0; i<game.NUM_TEETH; i++)
 		{
 			float d = (pos - toothMapPositions[i]).magnitude;
 			if(d<CHECK_RADIUS && d<bestDist)

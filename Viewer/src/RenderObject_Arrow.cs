@@ -40,9 +40,7 @@ public class RenderObject_Arrow : RenderObject_LoadedMesh
 	/// </summary>
 	public override Material LoadMaterial(string texName)
 	{
-		string matName = "Materials/Mat_Dentine";
-		Material mat = Resources.Load(matName) as Material;
-		return mat;
+		return Resources.Load("Materials/Mat_Dentine") as Material;
 	}
 
 	public override void StartRendering()
@@ -56,8 +54,7 @@ public class RenderObject_Arrow : RenderObject_LoadedMesh
 	}
 	protected override string TextureName()
 	{
-		string ret = "Textures/Dentine_Diffuse";
-		return ret;
+		return "Textures/Dentine_Diffuse";
 	}
 	public override void Update()
 	{

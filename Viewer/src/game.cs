@@ -150,7 +150,7 @@ public class game : MonoBehaviour
 			return true;
 		}
 		int idx = System.Array.IndexOf(The.teeth, tooth);
-		return idx == TRIAL_TOOTH || idx == TRIAL_TOOTH - 16;
+		return idx == TRIAL_TOOTH || idx == TRIAL_TOOTH - ToothData.NUM_SHEET_TEETH;
 	}
 
 	public void SelectGroup(int grp)
